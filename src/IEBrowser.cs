@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Threading;
 using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
 namespace IEBrowser
 	{
 		#region Helper classes for connection point container
@@ -658,6 +659,66 @@ namespace IEBrowser
 				}
 			}
 
+			event _IIEBrowserCtlEvents_SpaceToNextDocumentEventHandler _IIEBrowserCtlEvents_Event.SpaceToNextDocument
+			{
+				add { add_SpaceToNextDocument(value); }
+				remove { remove_SpaceToNextDocument(value); }
+			}
+
+			event _IIEBrowserCtlEvents_ContextMenuDisplayEventHandler _IIEBrowserCtlEvents_Event.ContextMenuDisplay
+			{
+				add { add_ContextMenuDisplay(value); }
+				remove { remove_ContextMenuDisplay(value); }
+			}
+
+			event _IIEBrowserCtlEvents_AppCommandEventHandler _IIEBrowserCtlEvents_Event.AppCommand
+			{
+				add { add_AppCommand(value); }
+				remove { remove_AppCommand(value); }
+			}
+
+			event _IIEBrowserCtlEvents_DebugMessageEventHandler _IIEBrowserCtlEvents_Event.DebugMessage
+			{
+				add { add_DebugMessage(value); }
+				remove { remove_DebugMessage(value); }
+			}
+
+			event _IIEBrowserCtlEvents_TitleChangeEventHandler _IIEBrowserCtlEvents_Event.TitleChange
+			{
+				add { add_TitleChange(value); }
+				remove { remove_TitleChange(value); }
+			}
+
+			event _IIEBrowserCtlEvents_AfterShowHTMLEventHandler _IIEBrowserCtlEvents_Event.AfterShowHTML
+			{
+				add { add_AfterShowHTML(value); }
+				remove { remove_AfterShowHTML(value); }
+			}
+
+			event _IIEBrowserCtlEvents_BeforeNavigateEventHandler _IIEBrowserCtlEvents_Event.BeforeNavigate
+			{
+				add { add_BeforeNavigate(value); }
+				remove { remove_BeforeNavigate(value); }
+			}
+
+			event _IIEBrowserCtlEvents_StatusTextChangeEventHandler _IIEBrowserCtlEvents_Event.StatusTextChange
+			{
+				add { add_StatusTextChange(value); }
+				remove { remove_StatusTextChange(value); }
+			}
+
+			event _IIEBrowserCtlEvents_NavigateCompleteEventHandler _IIEBrowserCtlEvents_Event.NavigateComplete
+			{
+				add { add_NavigateComplete(value); }
+				remove { remove_NavigateComplete(value); }
+			}
+
+			event _IIEBrowserCtlEvents_KeyDownEventHandler _IIEBrowserCtlEvents_Event.KeyDown
+			{
+				add { add_KeyDown(value); }
+				remove { remove_KeyDown(value); }
+			}
+
 			/// <summary>
 			/// Only casts and stores the container; nothing touches COM until the first add_ call.
 			/// </summary>
@@ -690,9 +751,11 @@ namespace IEBrowser
 			public class CIEBrowserCtlClass : IIEBrowserCtl, CIEBrowserCtl, _IIEBrowserCtlEvents_Event
 			{
 				[DispId(1)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern void ShowHTML([In, MarshalAs(UnmanagedType.BStr)] string html);
 
 				[DispId(3)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern void FindTextW([In, MarshalAs(UnmanagedType.BStr)] string text);
 
 				/// <summary>
@@ -700,21 +763,27 @@ namespace IEBrowser
 				/// the component gets.
 				/// </summary>
 				[DispId(4)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern void HighlightTextFragments([In, MarshalAs(UnmanagedType.Struct)] object fragmentArray);
 
 				[DispId(5)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern void Navigate([In, MarshalAs(UnmanagedType.BStr)] string url);
 
 				[DispId(7)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern void GoBack();
 
 				[DispId(8)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern bool CanBack();
 
 				[DispId(9)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern void GoForward();
 
 				[DispId(10)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern bool CanForward();
 
 				/// <summary>
@@ -722,34 +791,63 @@ namespace IEBrowser
 				/// kept by the event provider.
 				/// </summary>
 				[DispId(11)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern void CloseEventSink();
 
 				[DispId(15)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern void FindInPage();
 
 				[DispId(16)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern bool CanExecuteCommand([In, MarshalAs(UnmanagedType.BStr)] string command);
 
 				[DispId(17)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern void ExecuteCommand([In, MarshalAs(UnmanagedType.BStr)] string command);
 
 				[DispId(20)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern void PageDown();
 
 				[DispId(21)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern bool CanPageDown();
 
 				[DispId(22)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern void ViewSource();
 
 				[DispId(24)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern void NavigateInPlace([In, MarshalAs(UnmanagedType.BStr)] string url);
 
 				/// <summary>
 				/// DispId -5512 is the standard DISPID_AMBIENT_DLCONTROL ambient property.
 				/// </summary>
 				[DispId(-5512)]
+				[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 				public virtual extern int get_AmbientDLControl();
+
+				public virtual extern event _IIEBrowserCtlEvents_SpaceToNextDocumentEventHandler SpaceToNextDocument;
+
+				public virtual extern event _IIEBrowserCtlEvents_ContextMenuDisplayEventHandler ContextMenuDisplay;
+
+				public virtual extern event _IIEBrowserCtlEvents_AppCommandEventHandler AppCommand;
+
+				public virtual extern event _IIEBrowserCtlEvents_DebugMessageEventHandler DebugMessage;
+
+				public virtual extern event _IIEBrowserCtlEvents_TitleChangeEventHandler TitleChange;
+
+				public virtual extern event _IIEBrowserCtlEvents_AfterShowHTMLEventHandler AfterShowHTML;
+
+				public virtual extern event _IIEBrowserCtlEvents_BeforeNavigateEventHandler BeforeNavigate;
+
+				public virtual extern event _IIEBrowserCtlEvents_StatusTextChangeEventHandler StatusTextChange;
+
+				public virtual extern event _IIEBrowserCtlEvents_NavigateCompleteEventHandler NavigateComplete;
+
+				public virtual extern event _IIEBrowserCtlEvents_KeyDownEventHandler KeyDown;
 
 			}
 
