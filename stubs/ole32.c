@@ -97,13 +97,6 @@ static int bstr_find(BSTR s, const char *text, int from)
 
 static int guid_is(const GUID *a, const GUID *b) { return memcmp(a, b, sizeof(GUID)) == 0; }
 
-static void release_sinks(Viewer *v)
-{
-	int i;
-	for (i = 0; i < v->sink_count; i++)
-		(*(IUnknownVtbl **)v->sinks[i].unk)->Release(v->sinks[i].unk);
-}
-
 /* Calls the event at place index on every advised sink with text, NavigateComplete also with the
  * viewer. Nothing is fired after CloseEventSink. */
 static void fire(Viewer *v, int index, BSTR text)
@@ -164,7 +157,8 @@ static uint32_t Release(Itf *self)
 	int i;
 	if (--v->refs)
 		return v->refs;
-	release_sinks(v);
+	for (i = 0; i < v->sink_count; i++)
+		(*(IUnknownVtbl **)v->sinks[i].unk)->Release(v->sinks[i].unk);
 	for (i = 0; i < v->count; i++)
 		bstr_free(v->history[i]);
 	free(v->history);
@@ -228,27 +222,19 @@ static HRESULT CanBack(Itf *self, VARIANT_BOOL *result) { *result = can_back(sel
 static HRESULT CanForward(Itf *self, VARIANT_BOOL *result) { *result = can_forward(self->owner) ? -1 : 0; return S_OK; }
 static HRESULT CanPageDown(Itf *self, VARIANT_BOOL *result) { *result = can_page_down(self->owner) ? -1 : 0; return S_OK; }
 
-static HRESULT GoBack(Itf *self)
+/* GoBack and GoForward: one entry by step, where the history allows it. */
+static HRESULT move(Viewer *v, const char *name, int allowed, int step)
 {
-	Viewer *v = self->owner;
-	debug(v, "GoBack", NULL);
-	if (can_back(v)) {
-		v->current--;
+	debug(v, name, NULL);
+	if (allowed) {
+		v->current += step;
 		fire(v, NavigateComplete, v->history[v->current]);
 	}
 	return S_OK;
 }
 
-static HRESULT GoForward(Itf *self)
-{
-	Viewer *v = self->owner;
-	debug(v, "GoForward", NULL);
-	if (can_forward(v)) {
-		v->current++;
-		fire(v, NavigateComplete, v->history[v->current]);
-	}
-	return S_OK;
-}
+static HRESULT GoBack(Itf *self) { return move(self->owner, "GoBack", can_back(self->owner), -1); }
+static HRESULT GoForward(Itf *self) { return move(self->owner, "GoForward", can_forward(self->owner), 1); }
 
 static HRESULT CloseEventSink(Itf *self)
 {
