@@ -179,8 +179,9 @@ namespace IEBrowser
 					// Each add_ call advises a separate sink, so removal looks for the first sink
 					// whose delegate of this event equals the handler; a handler added twice needs
 					// two removals. Sinks for other events are skipped because their field for
-					// this event is null.
-					int count = m_aEventSinkHelpers.Count;
+					// this event is null. Before the first add_ and after the last remove_ the list
+					// is null, and nothing is removed.
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
 						_IIEBrowserCtlEvents_SinkHelper sinkHelper = (_IIEBrowserCtlEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -235,7 +236,7 @@ namespace IEBrowser
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
 						_IIEBrowserCtlEvents_SinkHelper sinkHelper = (_IIEBrowserCtlEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -285,7 +286,7 @@ namespace IEBrowser
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
 						_IIEBrowserCtlEvents_SinkHelper sinkHelper = (_IIEBrowserCtlEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -335,7 +336,7 @@ namespace IEBrowser
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
 						_IIEBrowserCtlEvents_SinkHelper sinkHelper = (_IIEBrowserCtlEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -385,7 +386,7 @@ namespace IEBrowser
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
 						_IIEBrowserCtlEvents_SinkHelper sinkHelper = (_IIEBrowserCtlEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -435,7 +436,7 @@ namespace IEBrowser
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
 						_IIEBrowserCtlEvents_SinkHelper sinkHelper = (_IIEBrowserCtlEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -485,7 +486,7 @@ namespace IEBrowser
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
 						_IIEBrowserCtlEvents_SinkHelper sinkHelper = (_IIEBrowserCtlEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -535,7 +536,7 @@ namespace IEBrowser
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
 						_IIEBrowserCtlEvents_SinkHelper sinkHelper = (_IIEBrowserCtlEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -585,7 +586,7 @@ namespace IEBrowser
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
 						_IIEBrowserCtlEvents_SinkHelper sinkHelper = (_IIEBrowserCtlEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -635,7 +636,7 @@ namespace IEBrowser
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
 						_IIEBrowserCtlEvents_SinkHelper sinkHelper = (_IIEBrowserCtlEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -728,11 +729,27 @@ namespace IEBrowser
 			}
 
 			/// <summary>
-			/// Only suppresses finalization; it does not Unadvise sinks that are still registered
-			/// or release the connection point.
+			/// Unadvises the sinks that are still registered and releases the connection point;
+			/// a later add_ looks it up again.
 			/// </summary>
 			public void Dispose()
 			{
+				Monitor.Enter(this);
+				try
+				{
+					if (m_ConnectionPoint != null)
+					{
+						foreach (_IIEBrowserCtlEvents_SinkHelper sinkHelper in m_aEventSinkHelpers)
+							m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+						Marshal.ReleaseComObject(m_ConnectionPoint);
+						m_ConnectionPoint = null;
+						m_aEventSinkHelpers = null;
+					}
+				}
+				finally
+				{
+					Monitor.Exit(this);
+				}
 				System.GC.SuppressFinalize(this);
 			}
 		}

@@ -146,6 +146,7 @@ public class ViewerTests
 	public void RemovingLeavesOtherHandlersAndTheLastLetsAddStartAgain()
 	{
 		_IIEBrowserCtlEvents_TitleChangeEventHandler title = t => log.Add(t);
+		events.TitleChange -= title;
 		events.TitleChange += title;
 		events.TitleChange -= t => log.Add("never added");
 		viewer.ShowHTML("<title>kept</title>");
