@@ -39,28 +39,28 @@ namespace IEBrowser
 					m_SpaceToNextDocumentDelegate();
 			}
 
-			public void ContextMenuDisplay(int a, int b)
+			public void ContextMenuDisplay(int x, int y)
 			{
 				if (m_ContextMenuDisplayDelegate != null)
-					m_ContextMenuDisplayDelegate(a, b);
+					m_ContextMenuDisplayDelegate(x, y);
 			}
 
-			public void AppCommand(int a)
+			public void AppCommand(int command)
 			{
 				if (m_AppCommandDelegate != null)
-					m_AppCommandDelegate(a);
+					m_AppCommandDelegate(command);
 			}
 
-			public void DebugMessage(string a)
+			public void DebugMessage(string message)
 			{
 				if (m_DebugMessageDelegate != null)
-					m_DebugMessageDelegate(a);
+					m_DebugMessageDelegate(message);
 			}
 
-			public void TitleChange(string a)
+			public void TitleChange(string title)
 			{
 				if (m_TitleChangeDelegate != null)
-					m_TitleChangeDelegate(a);
+					m_TitleChangeDelegate(title);
 			}
 
 			public void AfterShowHTML()
@@ -69,28 +69,28 @@ namespace IEBrowser
 					m_AfterShowHTMLDelegate();
 			}
 
-			public void BeforeNavigate(string a)
+			public void BeforeNavigate(string url)
 			{
 				if (m_BeforeNavigateDelegate != null)
-					m_BeforeNavigateDelegate(a);
+					m_BeforeNavigateDelegate(url);
 			}
 
-			public void StatusTextChange(string a)
+			public void StatusTextChange(string text)
 			{
 				if (m_StatusTextChangeDelegate != null)
-					m_StatusTextChangeDelegate(a);
+					m_StatusTextChangeDelegate(text);
 			}
 
-			public void NavigateComplete(object a, string b)
+			public void NavigateComplete(object document, string url)
 			{
 				if (m_NavigateCompleteDelegate != null)
-					m_NavigateCompleteDelegate(a, b);
+					m_NavigateCompleteDelegate(document, url);
 			}
 
-			public void KeyDown(int a)
+			public void KeyDown(int key)
 			{
 				if (m_KeyDownDelegate != null)
-					m_KeyDownDelegate(a);
+					m_KeyDownDelegate(key);
 			}
 
 			/// <summary>

@@ -12,46 +12,46 @@ namespace IEBrowser
 			void SpaceToNextDocument();
 
 			[DispId(2)]
-			void ContextMenuDisplay(int a, int b);
+			void ContextMenuDisplay(int x, int y);
 
 			[DispId(3)]
-			void AppCommand(int a);
+			void AppCommand(int command);
 
 			[DispId(4)]
-			void DebugMessage([In, MarshalAs(UnmanagedType.BStr)] string a);
+			void DebugMessage([In, MarshalAs(UnmanagedType.BStr)] string message);
 
 			[DispId(5)]
-			void TitleChange([In, MarshalAs(UnmanagedType.BStr)] string a);
+			void TitleChange([In, MarshalAs(UnmanagedType.BStr)] string title);
 
 			[DispId(6)]
 			void AfterShowHTML();
 
 			[DispId(7)]
-			void BeforeNavigate([In, MarshalAs(UnmanagedType.BStr)] string a);
+			void BeforeNavigate([In, MarshalAs(UnmanagedType.BStr)] string url);
 
 			[DispId(8)]
-			void StatusTextChange([In, MarshalAs(UnmanagedType.BStr)] string a);
+			void StatusTextChange([In, MarshalAs(UnmanagedType.BStr)] string text);
 
 			/// <summary>
 			/// The first argument is the document that the viewer shows.
 			/// </summary>
 			[DispId(9)]
-			void NavigateComplete([In, MarshalAs(UnmanagedType.IDispatch)] object a, [In, MarshalAs(UnmanagedType.BStr)] string b);
+			void NavigateComplete([In, MarshalAs(UnmanagedType.IDispatch)] object document, [In, MarshalAs(UnmanagedType.BStr)] string url);
 
 			[DispId(10)]
-			void KeyDown(int a);
+			void KeyDown(int key);
 		}
 
 		public delegate void _IIEBrowserCtlEvents_SpaceToNextDocumentEventHandler();
-		public delegate void _IIEBrowserCtlEvents_ContextMenuDisplayEventHandler(int a, int b);
-		public delegate void _IIEBrowserCtlEvents_AppCommandEventHandler(int a);
-		public delegate void _IIEBrowserCtlEvents_DebugMessageEventHandler(string a);
-		public delegate void _IIEBrowserCtlEvents_TitleChangeEventHandler(string a);
+		public delegate void _IIEBrowserCtlEvents_ContextMenuDisplayEventHandler(int x, int y);
+		public delegate void _IIEBrowserCtlEvents_AppCommandEventHandler(int command);
+		public delegate void _IIEBrowserCtlEvents_DebugMessageEventHandler(string message);
+		public delegate void _IIEBrowserCtlEvents_TitleChangeEventHandler(string title);
 		public delegate void _IIEBrowserCtlEvents_AfterShowHTMLEventHandler();
-		public delegate void _IIEBrowserCtlEvents_BeforeNavigateEventHandler(string a);
-		public delegate void _IIEBrowserCtlEvents_StatusTextChangeEventHandler(string a);
-		public delegate void _IIEBrowserCtlEvents_NavigateCompleteEventHandler(object a, string b);
-		public delegate void _IIEBrowserCtlEvents_KeyDownEventHandler(int a);
+		public delegate void _IIEBrowserCtlEvents_BeforeNavigateEventHandler(string url);
+		public delegate void _IIEBrowserCtlEvents_StatusTextChangeEventHandler(string text);
+		public delegate void _IIEBrowserCtlEvents_NavigateCompleteEventHandler(object document, string url);
+		public delegate void _IIEBrowserCtlEvents_KeyDownEventHandler(int key);
 
 		/// <summary>
 		/// The .NET events of the source interface; the runtime serves them through the event provider.
