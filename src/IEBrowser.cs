@@ -128,14 +128,12 @@ namespace IEBrowser
 			/// </summary>
 			private void Init()
 			{
-				System.Runtime.InteropServices.UCOMIConnectionPoint tempConnectionPoint = null;
 				// The IID of the source interface, written as raw bytes in Guid byte order.
 				Guid tmpGuid = new Guid(new byte[] { 0x46, 0x02, 0x73, 0xA6, 0xD8, 0x5B, 0xC3, 0x49, 0x97, 0xD0, 0x9D, 0x1F, 0xDE, 0x30, 0xFA, 0x79 });
 
 				// If the container has no such connection point, the out value is null and the
 				// Advise call that follows fails.
-				m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out tempConnectionPoint);
-				m_ConnectionPoint = tempConnectionPoint;
+				m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out m_ConnectionPoint);
 				m_aEventSinkHelpers = new ArrayList();
 			}
 
@@ -152,14 +150,12 @@ namespace IEBrowser
 						Init();
 				
 					_IIEBrowserCtlEvents_SinkHelper sinkHelper = new _IIEBrowserCtlEvents_SinkHelper();
-					int cookie = 0;
 					// Advise runs before the handler is stored, but the sink cannot fire in
 					// between because its delegate field is still null, and the Invoke methods
 					// check for that.
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
 					// The cookie is the only key Unadvise accepts, so it must be kept on the sink
 					// that was advised.
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_SpaceToNextDocumentDelegate = handler;
 					// If Advise throws, the sink never reaches the list, and the finally block
 					// still releases the monitor.
@@ -219,9 +215,7 @@ namespace IEBrowser
 						Init();
 				
 					_IIEBrowserCtlEvents_SinkHelper sinkHelper = new _IIEBrowserCtlEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_ContextMenuDisplayDelegate = handler;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -269,9 +263,7 @@ namespace IEBrowser
 						Init();
 				
 					_IIEBrowserCtlEvents_SinkHelper sinkHelper = new _IIEBrowserCtlEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_AppCommandDelegate = handler;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -319,9 +311,7 @@ namespace IEBrowser
 						Init();
 				
 					_IIEBrowserCtlEvents_SinkHelper sinkHelper = new _IIEBrowserCtlEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_DebugMessageDelegate = handler;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -369,9 +359,7 @@ namespace IEBrowser
 						Init();
 				
 					_IIEBrowserCtlEvents_SinkHelper sinkHelper = new _IIEBrowserCtlEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_TitleChangeDelegate = handler;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -419,9 +407,7 @@ namespace IEBrowser
 						Init();
 				
 					_IIEBrowserCtlEvents_SinkHelper sinkHelper = new _IIEBrowserCtlEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_AfterShowHTMLDelegate = handler;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -469,9 +455,7 @@ namespace IEBrowser
 						Init();
 				
 					_IIEBrowserCtlEvents_SinkHelper sinkHelper = new _IIEBrowserCtlEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_BeforeNavigateDelegate = handler;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -519,9 +503,7 @@ namespace IEBrowser
 						Init();
 				
 					_IIEBrowserCtlEvents_SinkHelper sinkHelper = new _IIEBrowserCtlEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_StatusTextChangeDelegate = handler;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -569,9 +551,7 @@ namespace IEBrowser
 						Init();
 				
 					_IIEBrowserCtlEvents_SinkHelper sinkHelper = new _IIEBrowserCtlEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_NavigateCompleteDelegate = handler;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -619,9 +599,7 @@ namespace IEBrowser
 						Init();
 				
 					_IIEBrowserCtlEvents_SinkHelper sinkHelper = new _IIEBrowserCtlEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_KeyDownDelegate = handler;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
